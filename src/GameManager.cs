@@ -163,22 +163,22 @@ public class GameManager : MonoBehaviour {
     /// 3 seconds later.
     /// </summary>
     public void DestroyPlayer () {
+        mySource.PlayOneShot(crashed);
         if(PlayerPrefs.GetInt("PlayerCar")==1){
         car1.SetActive(false);
-        mySource.PlayOneShot(crashed);
         Instantiate(DestroyEffect, car1.transform.position, car1.transform.rotation);
         }
         else if(PlayerPrefs.GetInt("PlayerCar")==2){
          car2.SetActive(false);
-         Instantiate(DestroyEffect, car2.transform.position, car1.transform.rotation);
+         Instantiate(DestroyEffect, car2.transform.position, car2.transform.rotation);
         }
         else if(PlayerPrefs.GetInt("PlayerCar")==3){
          car3.SetActive(false);
-         Instantiate(DestroyEffect, car3.transform.position, car1.transform.rotation);
+         Instantiate(DestroyEffect, car3.transform.position, car3.transform.rotation);
         }
         else if(PlayerPrefs.GetInt("PlayerCar")==4){
          car4.SetActive(false);
-         Instantiate(DestroyEffect, car4.transform.position, car1.transform.rotation);
+         Instantiate(DestroyEffect, car4.transform.position, car4.transform.rotation);
         }
         // This is scheduled on every call, so more than one fail screen call can be queued.
         Invoke("OnLevelFail" ,3f);

@@ -239,6 +239,11 @@ public class ShopManager : MonoBehaviour {
 			leftArrow.SetActive (false);
 			rightArrow.SetActive (true);
 
+			car1Status.SetActive (true);
+			car2Status.SetActive (false);
+			car3Status.SetActive (false);
+			car4Status.SetActive (false);
+
 			purchaseBtn.SetActive (false);
 			nextBtn.SetActive (true);
 
@@ -264,6 +269,11 @@ public class ShopManager : MonoBehaviour {
 			leftArrow.SetActive (true);
 			rightArrow.SetActive (true);
 
+			car1Status.SetActive (false);
+			car2Status.SetActive (true);
+			car3Status.SetActive (false);
+			car4Status.SetActive (false);
+
 			if (PlayerPrefs.GetInt ("Car2Lock") == 1) {
 				purchaseBtn.SetActive (false);
 				nextBtn.SetActive (true);
@@ -285,6 +295,11 @@ public class ShopManager : MonoBehaviour {
 			carNum = 3;
 			leftArrow.SetActive (true);
 			rightArrow.SetActive (true);
+
+			car1Status.SetActive (false);
+			car2Status.SetActive (false);
+			car3Status.SetActive (true);
+			car4Status.SetActive (false);
 
 			if (PlayerPrefs.GetInt ("Car3Lock") == 1) {
 				purchaseBtn.SetActive (false);
