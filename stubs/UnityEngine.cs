@@ -34,7 +34,7 @@ namespace UnityEngine {
         static IEnumerable<MonoBehaviour> Behaviours() =>
             Objects.ToList().SelectMany(o => o.components.OfType<MonoBehaviour>().ToList());
 
-        static bool Running(MonoBehaviour b) => !b.gameObject.destroyed && b.gameObject.activeInHierarchy && b.enabled;
+        static bool Running(MonoBehaviour b) => b.gameObject.activeInHierarchy && b.enabled;
 
         /// <summary>One frame: Start, Update, due invokes, coroutines, then a scene load and destroys.</summary>
         public static void Frame() {
@@ -44,10 +44,10 @@ namespace UnityEngine {
                 if (b.started && Running(b)) Call(b, "Update");
             foreach (var due in invokes.Where(i => i.due <= time + 1e-9).OrderBy(i => i.due).ToList()) {
                 invokes.Remove(due);
-                if (!due.owner.gameObject.destroyed) Call(due.owner, due.method);
+                Call(due.owner, due.method);
             }
             foreach (var c in coroutines.ToList()) {
-                if (c.owner.gameObject.destroyed || c.routine.Current is AsyncOperation op && !op.isDone) continue;
+                if (c.routine.Current is AsyncOperation op && !op.isDone) continue;
                 if (!Step(c.routine)) coroutines.Remove(c);
             }
             keys.Clear();
@@ -71,13 +71,10 @@ namespace UnityEngine {
         }
 
         static void Remove(GameObject go) {
-            go.destroyed = true;
             Objects.Remove(go);
             invokes.RemoveAll(i => i.owner.gameObject == go);
             coroutines.RemoveAll(c => c.owner.gameObject == go);
         }
-
-        internal static void RequestLoad(string name, AsyncOperation operation) => pendingLoad = (name, operation);
 
         static void Load(string name, AsyncOperation operation) {
             if (!Scenes.TryGetValue(name, out var build)) {
@@ -139,7 +136,7 @@ namespace UnityEngine {
 
     public class GameObject : Object {
         internal readonly List<Component> components = new List<Component>();
-        internal bool dontDestroy, destroyed;
+        internal bool dontDestroy;
         bool active = true;
         public string tag = "Untagged";
         public Transform transform { get; }
@@ -260,7 +257,7 @@ namespace UnityEngine {
         /// <summary>The scene loads at the end of the frame; the operation is done then.</summary>
         public static AsyncOperation LoadLevelAsync(string name) {
             var operation = new AsyncOperation();
-            Engine.RequestLoad(name, operation);
+            Engine.pendingLoad = (name, operation);
             return operation;
         }
 
