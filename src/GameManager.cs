@@ -82,6 +82,9 @@ public class GameManager : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
+        if(Input.GetKeyDown(KeyCode.Escape)){
+            OnPauseBtn();
+        }
        // Each level needs more drift and cash than the last. For level 0 that means at least 200
        // drift and 401 cash.
        if(PlayerPrefs.GetInt("CurrentDrift")>199 && PlayerPrefs.GetInt("CurrentCash")>400 && GameLevel==0){
@@ -119,10 +122,6 @@ public class GameManager : MonoBehaviour {
 	}
 
     public void OnlevelComplete () {
-        if(Input.GetKeyDown(KeyCode.Escape)){
-            OnPauseBtn();
-        }
-        
         // Finishing a level unlocks the next track: level 0 unlocks Free, 1 unlocks Desert, 2
         // unlocks City.
         if(GameLevel==0){
@@ -135,8 +134,7 @@ public class GameManager : MonoBehaviour {
             PlayerPrefs.SetInt("LevelCity", 1);
         }
         else if(GameLevel==3){
-            // Level 3 returns here, so no totals are added or shown for it.
-            return;
+            // Level 3 is the last track, so it unlocks none; its totals are added and shown below.
         }
 
 

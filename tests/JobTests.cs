@@ -162,6 +162,8 @@ public class JobTests {
         PlayerPrefs.SetInt("CurrentCash", cash);
         Play("wait 0.02");
         Assert.True(Get<GameManager>().onceLevelComplete);
+        Play("wait 3");
+        Assert.True(Shown("LevelCompleteScrn"));
     }
 
     [Fact]
