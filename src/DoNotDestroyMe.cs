@@ -14,7 +14,12 @@ public class DoNotDestroyMe : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
        Scene currentScene = SceneManager.GetActiveScene();
-       if(currentScene.name == mainMenu || currentScene.name ==shopScene || currentScene.name == envirmentScene)
+       if(FindObjectsOfType<DoNotDestroyMe>().Length > 1)
+       {
+            // One is kept from an earlier visit to the menus, so this copy removes itself.
+            Destroy(gameObject);
+       }
+       else if(currentScene.name == mainMenu || currentScene.name ==shopScene || currentScene.name == envirmentScene)
        {
             DontDestroyOnLoad(transform.gameObject);
        }

@@ -129,6 +129,10 @@ namespace UnityEngine {
             if (obj is GameObject go) Engine.destroyed.Add(go);
         }
 
+        /// <summary>The components of that type on the active objects, those kept by DontDestroyOnLoad too.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<T>()).ToArray();
+
         public static void DontDestroyOnLoad(Object target) {
             if (target is GameObject go) go.dontDestroy = true;
         }

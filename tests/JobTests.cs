@@ -54,6 +54,8 @@ public class JobTests {
         Program.Load("MainMenu");
         var menu = Engine.Objects.Last(o => o.GetComponent<DoNotDestroyMe>() != null);
         Program.Load("Shop");
+        Program.Load("MainMenu");
+        Assert.Same(menu, Engine.Objects.Single(o => o.GetComponent<DoNotDestroyMe>() != null));
         Program.Load("Environment");
         Assert.Contains(menu, Engine.Objects);
         Program.Load("Loading");
