@@ -10,7 +10,7 @@ public class CalculateSlip : MonoBehaviour {
 
 public Text driftPercentage;
 public Text driftPoints;             
-private float x;
+private float fillPercent;
 private float y;
 bool once1 = false;
 bool once2 = false;
@@ -20,7 +20,7 @@ public GameManager level;
 
     // Use this for initialization
     void Start () {
-        driftPercentage.text= x.ToString("F0") + " %" ;
+        driftPercentage.text= fillPercent.ToString("F0") + " %" ;
 	}
 	
 	// Update is called once per frame
@@ -39,17 +39,17 @@ public GameManager level;
        // This adds 0.01 per frame, so a full bar takes about 100 frames, which depends on frame
        // rate.
        GetComponent<Image>().fillAmount = GetComponent<Image>().fillAmount + 0.01f;
-        x = GetComponent<Image>().fillAmount*100f;
+        fillPercent = GetComponent<Image>().fillAmount*100f;
        }
        else
        {
 		   GetComponent<Image>().fillAmount = 0f;
-           x=0f;
+           fillPercent=0f;
        }
-       driftPercentage.text= x.ToString("F0") + " %" ;
+       driftPercentage.text= fillPercent.ToString("F0") + " %" ;
         // Each window is about two percent wide, so at 0.01 per frame only one or two frames land
         // in it. The flag stops a second award in the same pass.
-        if(x>24f && x<26f && !once1)
+        if(fillPercent>24f && fillPercent<26f && !once1)
         {
         once1=true;
         // The flag clears after one second, so the milestone can pay again on a later pass through
@@ -57,13 +57,13 @@ public GameManager level;
         Invoke("ActiveBool_1", 1f);
         PlayerPrefs.SetInt("CurrentDrift", PlayerPrefs.GetInt("CurrentDrift")+50);
         }
-        if(x>49f && x<51f && !once2)
+        if(fillPercent>49f && fillPercent<51f && !once2)
         {
         once2=true;
         Invoke("ActiveBool_2", 1f);
         PlayerPrefs.SetInt("CurrentDrift", PlayerPrefs.GetInt("CurrentDrift")+100);
         }
-        if(x>74f && x<76f && !once3)
+        if(fillPercent>74f && fillPercent<76f && !once3)
         {
         once3=true;
         Invoke("ActiveBool_3",1f);
@@ -71,7 +71,7 @@ public GameManager level;
         }
         // The top window is 98 to 99 percent, narrower than the others, because the bar wraps once
         // it passes 99.9.
-        if(x>98f && x<99f && !once4)
+        if(fillPercent>98f && fillPercent<99f && !once4)
         {
         once4=true;
         Invoke("ActiveBool_4",1f);

@@ -12,7 +12,7 @@ public class DamageManager : MonoBehaviour {
 	public int totalhealth=5;
     bool once=false;
     public GameManager fail;
-    float x;
+    float damagePerHit;
     public Animator myAnim;
 
 	// Use this for initialization
@@ -20,7 +20,7 @@ public class DamageManager : MonoBehaviour {
 	healthBar.fillAmount=1f;
     // One step is the full bar split over totalhealth. With the default of 5, each hit removes
     // 0.2.
-    x = healthBar.fillAmount/totalhealth;
+    damagePerHit = healthBar.fillAmount/totalhealth;
             }    
 
 	// Update is called once per frame 
@@ -39,8 +39,8 @@ public class DamageManager : MonoBehaviour {
             once=true;
         Invoke("ActiveOnce", 1f);
         if(hits<totalhealth){
-        healthBar.fillAmount = healthBar.fillAmount - x;
-         hits = hits+=1;
+        healthBar.fillAmount = healthBar.fillAmount - damagePerHit;
+         hits += 1;
                 // Below 30 percent health the damage animation starts. With 5 hits that happens
                 // after the fourth.
                 if (healthBar.fillAmount  < 0.3f) {
