@@ -239,8 +239,6 @@ namespace UnityEngine {
         internal bool isDone;
     }
 
-    public class Display { }
-
     public enum KeyCode { Escape }
 
     public static class Input {
