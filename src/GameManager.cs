@@ -141,9 +141,9 @@ public class GameManager : MonoBehaviour {
         // The old totals are read and shown before the run is added, so the screen can show the
         // before and after values.
         int myPreCash = PlayerPrefs.GetInt("TotalCash");
-        preCash.GetComponent<Text>().text = myPreCash.ToString("F0");
+        preCash.text = myPreCash.ToString("F0");
         int myPreDrift = PlayerPrefs.GetInt("TotalDrift");
-        preDrift.GetComponent<Text>().text = myPreDrift.ToString("F0");
+        preDrift.text = myPreDrift.ToString("F0");
         LevelCompleteScrn.SetActive(true);
         // The run's cash and drift are added to the saved totals. For example, TotalCash 500 plus
         // CurrentCash 900 gives 1400.

@@ -72,7 +72,7 @@ public class ShopManager : MonoBehaviour {
 
 			purchaseBtn.SetActive (true);
 			nextBtn.SetActive (false);
-			price.GetComponent<Text> ().text = "$1000";
+			price.text = "$1000";
 
 		}
 
@@ -87,7 +87,7 @@ public class ShopManager : MonoBehaviour {
 	void Update () {
 		
 		// Redrawn every frame from PlayerPrefs, so a purchase shows up without a separate refresh.
-		cash.GetComponent<Text> ().text = "Cash $ " + PlayerPrefs.GetInt ("TotalCash").ToString ();
+		cash.text = "Cash $ " + PlayerPrefs.GetInt ("TotalCash").ToString ();
 
 
 		if (Input.GetKeyDown (KeyCode.Escape)) {
@@ -134,7 +134,7 @@ public class ShopManager : MonoBehaviour {
 
 				purchaseBtn.SetActive (true);
 				nextBtn.SetActive (false);
-				price.GetComponent<Text> ().text = "$1500";
+				price.text = "$1500";
 			}
 
 		} else if (carNum == 2) {
@@ -160,7 +160,7 @@ public class ShopManager : MonoBehaviour {
 
 				purchaseBtn.SetActive (true);
 				nextBtn.SetActive (false);
-				price.GetComponent<Text> ().text = "$2000";
+				price.text = "$2000";
 			}
 
 		} else if (carNum == 3) {
@@ -186,7 +186,7 @@ public class ShopManager : MonoBehaviour {
 
 				purchaseBtn.SetActive (true);
 				nextBtn.SetActive (false);
-				price.GetComponent<Text> ().text = "$2500";
+				price.text = "$2500";
 			}
 
 		}
@@ -225,7 +225,7 @@ public class ShopManager : MonoBehaviour {
 
 				purchaseBtn.SetActive (true);
 				nextBtn.SetActive (false);
-				price.GetComponent<Text> ().text = "$2500";
+				price.text = "$2500";
 			}
 
 		} else if (carNum == 2) {
@@ -255,7 +255,7 @@ public class ShopManager : MonoBehaviour {
 
 				purchaseBtn.SetActive (true);
 				nextBtn.SetActive (false);
-				price.GetComponent<Text> ().text = "$1000";
+				price.text = "$1000";
 			}
 
 		} else if (carNum == 3) {
@@ -281,7 +281,7 @@ public class ShopManager : MonoBehaviour {
 
 				purchaseBtn.SetActive (true);
 				nextBtn.SetActive (false);
-				price.GetComponent<Text> ().text = "$1500";
+				price.text = "$1500";
 
 			}
 
@@ -308,7 +308,7 @@ public class ShopManager : MonoBehaviour {
 
 				purchaseBtn.SetActive (true);
 				nextBtn.SetActive (false);
-				price.GetComponent<Text> ().text = "$2000";
+				price.text = "$2000";
 			}
 
 		}
