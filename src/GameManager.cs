@@ -140,10 +140,8 @@ public class GameManager : MonoBehaviour {
 
         // The old totals are read and shown before the run is added, so the screen can show the
         // before and after values.
-        int myPreCash = PlayerPrefs.GetInt("TotalCash");
-        preCash.text = myPreCash.ToString("F0");
-        int myPreDrift = PlayerPrefs.GetInt("TotalDrift");
-        preDrift.text = myPreDrift.ToString("F0");
+        preCash.text = PlayerPrefs.GetInt("TotalCash").ToString("F0");
+        preDrift.text = PlayerPrefs.GetInt("TotalDrift").ToString("F0");
         LevelCompleteScrn.SetActive(true);
         // The run's cash and drift are added to the saved totals. For example, TotalCash 500 plus
         // CurrentCash 900 gives 1400.
@@ -208,15 +206,13 @@ public class GameManager : MonoBehaviour {
         // Time is restored before loading, because a scene loaded while paused would start frozen.
         Time.timeScale = 1;
         loadingScn.SetActive(true);
-        IEnumerator myCort = LoadHomeScn(mainMenu);
-        StartCoroutine(myCort);
+        StartCoroutine(LoadHomeScn(mainMenu));
     }
 
     public void OnRestartBtn () {
         Time.timeScale = 1;
         loadingScn.SetActive(true);
-        IEnumerator myCort = LoadCurrentScn(currentScene);
-        StartCoroutine(myCort);
+        StartCoroutine(LoadCurrentScn(currentScene));
     }
 
     public void OnNextBtn () {
@@ -224,20 +220,17 @@ public class GameManager : MonoBehaviour {
     }
 
     public IEnumerator LoadHomeScn (string mySc){
-        AsyncOperation async = Application.LoadLevelAsync(mySc);
-        yield return async;
+        yield return Application.LoadLevelAsync(mySc);
     }
     IEnumerator LoadCurrentScn(string myScene){
-        AsyncOperation async = Application.LoadLevelAsync(myScene);
-        yield return async;
+        yield return Application.LoadLevelAsync(myScene);
     }
     IEnumerator LoadNxtScn(string myScene){
         if(!once){
             once=true;
             loadingScn.SetActive(true);
         }
-        AsyncOperation async = Application.LoadLevelAsync(myScene);
-        yield return async;
+        yield return Application.LoadLevelAsync(myScene);
     }
 
     /// <summary>

@@ -163,19 +163,16 @@ public class LevelManager : MonoBehaviour {
 
     public void OnBackBtn () {
         loadingScn.SetActive(true);
-        IEnumerator myCort = LoadPreScn();
-        StartCoroutine(myCort);
+        StartCoroutine(LoadPreScn());
     }
     public IEnumerator LoadPreScn () {
-        AsyncOperation async = Application.LoadLevelAsync(preScn);
-        yield return async;
+        yield return Application.LoadLevelAsync(preScn);
     }
      IEnumerator LoadNxtScn(string myScene){
         if(!once){
             once = true;
             loadingScn.SetActive(true);
         }
-        AsyncOperation async = Application.LoadLevelAsync(myScene);
-        yield return async;
+        yield return Application.LoadLevelAsync(myScene);
     }
 }

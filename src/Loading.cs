@@ -64,7 +64,6 @@ public class Loading : MonoBehaviour {
     }
 
     IEnumerator LoadNxtScn(string scene){
-        AsyncOperation async = Application.LoadLevelAsync(scene);
-        yield return async;
+        yield return Application.LoadLevelAsync(scene);
     }
 }

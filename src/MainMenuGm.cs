@@ -67,8 +67,7 @@ public class MainMenuGm : MonoBehaviour {
     }
     
      IEnumerator Loading(){
-        AsyncOperation async = Application.LoadLevelAsync(nextScene);
-        yield return async;
+        yield return Application.LoadLevelAsync(nextScene);
     }
 
 }

@@ -408,18 +408,15 @@ public class ShopManager : MonoBehaviour {
 		// Shown before the load starts so it covers the wait.
 		loadingScn.SetActive (true);
 
-		// A local enumerator, separate from the field used by the Next button.
-		IEnumerator cortn = LoadPreScn ();
-		StartCoroutine (cortn);
+		StartCoroutine (LoadPreScn ());
 
 	}
 
 	//This allows for the loading sceen to load before loading the scene
 	public IEnumerator LoadPreScn(){
 
-		AsyncOperation async = Application.LoadLevelAsync (previousScene);
 		// Resumes only after the scene load has completed.
-		yield return async;
+		yield return Application.LoadLevelAsync (previousScene);
 	}
 
 
@@ -433,8 +430,7 @@ public class ShopManager : MonoBehaviour {
 		}
 
 
-			AsyncOperation async = Application.LoadLevelAsync (nextScene);
-			yield return async;
+			yield return Application.LoadLevelAsync (nextScene);
 
 	}
 	
